@@ -1,0 +1,84 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace OWPMLWrapper
+{
+    public class OWPMLConverterCli : IDisposable
+    {
+        private unsafe OwpmlConverterLib* owpmlConverterLib;
+        private unsafe HWND__* hRequestWnd;
+
+        private bool confirmed;
+
+        unsafe public OWPMLConverterCli()
+        {
+            OwpmlConverterLib* owpmlConverterLib = (OwpmlConverterLib*)ConverterNative.New(1u);
+            OwpmlConverterLib* constructed;
+            try
+            {
+                // A failed allocation leaves the field null, so release later skips it.
+                constructed = owpmlConverterLib != null
+                    ? ConverterNative.ConstructConverterLib(owpmlConverterLib)
+                    : null;
+            }
+            catch
+            {
+                // If construction throws, the raw allocation is freed before rethrowing, and the
+                // field is never assigned.
+                ConverterNative.Delete((void*)owpmlConverterLib, 1u);
+                throw;
+            }
+            this.owpmlConverterLib = constructed;
+            this.hRequestWnd = null;
+            this.confirmed = false;
+        }
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                this.ReleaseConverterLib();
+            }
+        }
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        private unsafe void ReleaseConverterLib()
+        {
+            OwpmlConverterLib* ptr = this.owpmlConverterLib;
+            if (ptr != null)
+            {
+                OwpmlConverterLib* ptr2 = ptr;
+                // Destroy before Delete: the object is torn down while its memory is still valid.
+                ConverterNative.DestroyConverterLib(ptr2);
+                ConverterNative.Delete((void*)ptr2, 1u);
+                // Clearing the pointer makes a repeated Dispose a no-op.
+                this.owpmlConverterLib = null;
+            }
+        }
+
+        unsafe public HWND__* GetActiveWindowHandleCli()
+        {
+            return hRequestWnd;
+        }
+
+        unsafe public void SetActiveWindowHandleCli(System.IntPtr handle)
+        {
+            hRequestWnd = (HWND__*)handle.ToPointer();
+        }
+
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public bool ConfirmProcessPriorityCli(string processName)
+        {
+            // Exact, case-sensitive match. Any other name returns false and leaves confirmed
+            // unchanged.
+            if (processName == "HwpxConverter")
+            {
+                confirmed = true;
+                return true;
+            }
+            return false;
+        }
+    }
+}
