@@ -80,5 +80,10 @@ namespace OWPMLWrapper
             }
             return false;
         }
+
+        unsafe public int FileConverterCil(string srcPath, string srcFormat, string desPath, string desFormat)
+        {
+            return ConverterNative.FileConverter(owpmlConverterLib, hRequestWnd, srcPath, srcFormat, desPath, desFormat);
+        }
     }
 }

@@ -412,7 +412,7 @@ namespace HwpToHwpxConverter
 				{
 					path = @"SOFTWARE\TALRETEC\SHARED";
 				}
-				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(path))
+				using (RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(path))
 				{
 					// A missing key gives null here; the resulting exception is caught and the
 					// check returns false.
