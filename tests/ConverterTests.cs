@@ -25,12 +25,17 @@ namespace HwpToHwpxConverter.Tests
 	/// The product check in Program.Main and the expiry check refuse on this machine, so these tests
 	/// start at the code behind them, as the program joins it.
 	/// </summary>
-	public class ConverterTests
+	public class ConverterTests : IDisposable
 	{
 		private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
 		private static readonly Type ProgramType = typeof(Program);
 		private static readonly List<string> Messages = new List<string>();
 		private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
+		}
 
 		private static object Call(object target, string name, params object[] args)
 		{
