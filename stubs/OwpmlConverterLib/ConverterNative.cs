@@ -111,7 +111,7 @@ namespace OWPMLWrapper
                         }
                     }
                 }
-                catch (InvalidDataException)
+                catch (Exception e) when (e is InvalidDataException || e is IOException)
                 {
                     return 5;
                 }
