@@ -222,9 +222,13 @@ namespace HwpToHwpxConverter.Tests
 			File.WriteAllText(Path.Combine(dir, "a", "note.txt"), "");
 			for (int i = 0; i < 35; i++)
 				File.WriteAllText(Path.Combine(dir, i + ".HWP"), "");
+			Directory.CreateDirectory(Path.Combine(dir, "v1.2"));
+			File.WriteAllText(Path.Combine(dir, "readme"), "");
 
 			List<string> found = (List<string>)Call(ProgramType, "DirSearch", dir, null);
 
+			Assert.True((bool)Call(ProgramType, "IsExistPath", Path.Combine(dir, "v1.2")));
+			Assert.True((bool)Call(ProgramType, "IsExistPath", Path.Combine(dir, "readme")));
 			Assert.Equal(30, found.Count);
 			Assert.Equal(Path.Combine(dir, "a", "sub.hwp"), found[0]);
 			Assert.All(found, path => Assert.Equal(".hwp", Path.GetExtension(path).ToLower()));
@@ -360,9 +364,13 @@ namespace HwpToHwpxConverter.Tests
 				Call(form, "ConverterMain_KeyDown", form, new KeyEventArgs(Keys.F1));
 				Pump(() => File.ReadAllLines(opened).Length == 2);
 				server.Stop();
+				File.WriteAllText(Path.Combine(dir, "Guide.chm"), "");
+				HelpUtil.DoHelp("Guide", dir);
+				HelpUtil.DoDlgHelp("", "Guide", dir);
+				Pump(() => File.ReadAllLines(opened).Length == 4);
 			});
 
-			Assert.Equal(new[] { helpFile, PathManager.GetHelpUrl(null) }, File.ReadAllLines(opened));
+			Assert.Equal(new[] { helpFile, PathManager.GetHelpUrl(null), Path.Combine(dir, "Guide.chm"), Path.Combine(dir, "Guide.chm") }, File.ReadAllLines(opened));
 			File.Delete(helpFile);
 		}
 

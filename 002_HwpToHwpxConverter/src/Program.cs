@@ -111,7 +111,7 @@ namespace HwpToHwpxConverter
 							string fileName = Path.GetFileNameWithoutExtension(path);
 							fileName += ".hwpx";
 
-							string downPath = Path.Combine(Path.GetDirectoryName(path) + "\\" + fileName);
+							string downPath = Path.Combine(Path.GetDirectoryName(path), fileName);
 
 							ConvertLog.Log_Info(path + "\t");
 							ConvertFile(path, "HWP", downPath, "HWPX");
@@ -273,6 +273,8 @@ namespace HwpToHwpxConverter
 		private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
 		{
 			//dll 로드시 파일명을 넣어줌
+			if (new AssemblyName(args.Name).Name != "OWPMLConverterLib")
+				return null;
 			return Load("OWPMLConverterLib.dll");
 		}
 
@@ -368,7 +370,7 @@ namespace HwpToHwpxConverter
 			try
 			{
 				//폴더인 경우
-				if (Path.GetExtension(path) == String.Empty)
+				if (Directory.Exists(path) || (Path.GetExtension(path) == String.Empty && !File.Exists(path)))
 				{
 					DirectoryInfo dir = new DirectoryInfo(path);
 					if (!dir.Exists)

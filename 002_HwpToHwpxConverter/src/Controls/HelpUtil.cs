@@ -17,9 +17,9 @@ namespace HwpToHwpxConverter.Controls
         public static void DoDlgHelp(string relativeHelp, string appName = null, string resourceAppDir = null)
         {
             if (string.IsNullOrEmpty(relativeHelp))
-                DoHelp(resourceAppDir);
+                DoHelp(appName, resourceAppDir);
             else if (relativeHelp[0] != '/')
-                DoHelp(resourceAppDir);
+                DoHelp(appName, resourceAppDir);
             else
             {
                 StringBuilder sb = new StringBuilder();
@@ -32,7 +32,7 @@ namespace HwpToHwpxConverter.Controls
 
         public static void DoHelp(string appName = null, string resourceAppDir = null) //Ctrl+F1, Help 버튼
         {
-            DoHelp(PathManager.GetHelpUrl(appName), PathManager.GetHelpPathName(appName, resourceAppDir), appName, resourceAppDir);
+            DoHelp(PathManager.GetHelpUrl(appName), PathManager.GetHelpPathName(appName, resourceAppDir), null, appName, resourceAppDir);
         }
 
         private static void DoHelp(string url, string pathName, string relativeHelp, string appName = null, string resourceAppdir = null)
@@ -82,7 +82,7 @@ namespace HwpToHwpxConverter.Controls
             // A topic is appended with the HTML Help "file::topic" form; without one, the file
             // opens at its default page.
             if (string.IsNullOrEmpty(relativeHelp))
-                sb.AppendFormat("{0}", PathManager.GetHelpPathName(appName));
+                sb.AppendFormat("{0}", PathManager.GetHelpPathName(appName, resourceAppDir));
             else
                 sb.AppendFormat("{0}::{1}", PathManager.GetHelpPathName(appName, resourceAppDir),  relativeHelp);
             NativeMethods.HtmlHelpW(new IntPtr(0), sb.ToString(), NativeMethods.HTMLHelpCommand.HH_DISPLAY_TOPIC, new IntPtr(0));
