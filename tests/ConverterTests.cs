@@ -384,8 +384,8 @@ namespace HwpToHwpxConverter.Tests
 				Assert.True(cli.ConfirmProcessPriorityCli("HwpxConverter"));
 				Assert.False(cli.ConfirmProcessPriorityCli("hwpxconverter"));
 
-				Assert.Equal(0, cli.FileConverterCil(src, "HWP", Path.Combine(dir, "a.hwpx"), "HWPX"));
-				Assert.Equal(33, cli.FileConverterCil(src, "HWP", src, "HWPX"));
+				Assert.Equal(0, cli.FileConverterCli(src, "HWP", Path.Combine(dir, "a.hwpx"), "HWPX"));
+				Assert.Equal(33, cli.FileConverterCli(src, "HWP", src, "HWPX"));
 			}
 			Assert.Equal(new[] { "가나다" }, ReadHwpx(Path.Combine(dir, "a.hwpx")));
 		}

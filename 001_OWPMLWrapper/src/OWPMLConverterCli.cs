@@ -81,7 +81,7 @@ namespace OWPMLWrapper
             return false;
         }
 
-        unsafe public int FileConverterCil(string srcPath, string srcFormat, string desPath, string desFormat)
+        unsafe public int FileConverterCli(string srcPath, string srcFormat, string desPath, string desFormat)
         {
             return ConverterNative.FileConverter(owpmlConverterLib, hRequestWnd, srcPath, srcFormat, desPath, desFormat);
         }

@@ -7,7 +7,7 @@ namespace HwpToHwpxConverter
         public const string EndDate = "2021/09/30";
         public const int HwpxPathColumnWidth = 242;
         public const int ResultColumnWidth = 47;
-        public const bool IsDRMVersin = false;
+        public const bool IsDRMVersion = false;
         public const bool IsFreeVersion = true;
         /// <summary>
         /// Conversions allowed per program run; LimitNumberOfConvertMsg states this number in its
@@ -38,7 +38,7 @@ namespace HwpToHwpxConverter
         public const string ChangeSavePathMsg = "변환 대상이 저장경로와 동일합니다.\n저장 경로를 변경해주세요.";
         public const string StartEncryptConvertMsg = "암호화된 문서 변환을 시작할까요?";
         public const string SuccessEncryptConvertMsg = "암호화된 문서 변환이 완료되었습니다.";
-        public const string CancleEncryptConvertMsg = "암호화된 문서 변환을 취소했습니다.";
+        public const string CancelEncryptConvertMsg = "암호화된 문서 변환을 취소했습니다.";
         public const string UnsupportedFileFormatMsg = "지원하지 않는 파일 형식입니다.";
         public const string FinishedAddingFilesMsg = "파일 추가가 완료되었습니다.";
         public const string StopAddingFilesMsg = "파일 추가를 중지하였습니다.";

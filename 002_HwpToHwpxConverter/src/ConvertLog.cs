@@ -11,7 +11,7 @@ namespace HwpToHwpxConverter
 		/// <summary>
 		/// 로그 날짜 
 		/// </summary>
-		public static string dataTime;
+		public static string dateTime;
 
 		/// <summary>
 		/// 로그 날짜 반환 
@@ -20,7 +20,7 @@ namespace HwpToHwpxConverter
 		public static string GetDateTime()
 		{
 			// Returns null until SetDateTime has run, so callers that log need SetDateTime first.
-			return dataTime;
+			return dateTime;
 		}
 
 		/// <summary>
@@ -30,7 +30,7 @@ namespace HwpToHwpxConverter
 		{
 			// Second-resolution stamp names the log file, so every run started within the same
 			// second appends to one file.
-			dataTime = DateTime.Now.ToString("yyyyMMddHHmmss");
+			dateTime = DateTime.Now.ToString("yyyyMMddHHmmss");
 		}
 
 		/// <summary>
@@ -62,7 +62,7 @@ namespace HwpToHwpxConverter
 
 				// Opened in append mode so header, source path and result written by separate
 				// calls end up on one line of one file.
-				StreamWriter sw = new StreamWriter(path + "\\" + dataTime + ".txt", true);
+				StreamWriter sw = new StreamWriter(path + "\\" + dateTime + ".txt", true);
 				sw.Write(strMsg);
 				sw.Flush();
 				sw.Close();
@@ -101,14 +101,12 @@ namespace HwpToHwpxConverter
 					{
 						if (file.Extension == ".txt")
 						{
-							// Age is judged by creation time, not by the last write time the
-							// variable name suggests.
-							DateTime LastWriteTime = file.CreationTime;
+							DateTime creationTime = file.CreationTime;
 							checkDate = DateTime.Now;
 							// Deletes any .txt in the log folder created more than 5 days before
 							// now, e.g. created on the 1st at 09:00, deleted from the 6th at
 							// 09:01.
-							if (LastWriteTime < checkDate.AddDays(-DATE)) file.Delete();
+							if (creationTime < checkDate.AddDays(-DATE)) file.Delete();
 						}
 					}
 				}

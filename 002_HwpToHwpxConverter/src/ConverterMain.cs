@@ -216,7 +216,7 @@ namespace HwpToHwpxConverter
 						e.Cancel = true;
 						return;
 					}
-					int result = cli.FileConverterCil(item.Text, "HWP", item.SubItems[1].Text, "HWPX");
+					int result = cli.FileConverterCli(item.Text, "HWP", item.SubItems[1].Text, "HWPX");
 					bgwConvert.ReportProgress((int)ResultCode.RESULT_CODE_CONVERTING_FILE, new object[] { item, result });
 				}
 			}

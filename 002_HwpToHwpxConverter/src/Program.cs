@@ -38,10 +38,10 @@ namespace HwpToHwpxConverter
 				return;
 			}
 
-			int arg = args.Length;
+			int argCount = args.Length;
 			//GUI로 실행
 
-			if (arg == 0)
+			if (argCount == 0)
 			{
 				//중복실행 방지
 				bool onlyInstance = false;
@@ -80,7 +80,7 @@ namespace HwpToHwpxConverter
 			// converter library types are first needed.
 			AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
-			if (arg == 1)
+			if (argCount == 1)
 			{
 				string path = args[0];
 
@@ -123,7 +123,7 @@ namespace HwpToHwpxConverter
 					}
 				}
 			}
-			else if (arg == 2)
+			else if (argCount == 2)
 			{
 				string srcPath = args[0];
 				string desPath = args[1];
@@ -299,27 +299,27 @@ namespace HwpToHwpxConverter
 		/// OwpmlConverter 라이브러리 호출하여 파일 변환 
 		/// </summary>
 		/// <param name="srcPath"> 원본 파일 </param>
-		/// <param name="scrFormat"> 원본 포멧 </param>
+		/// <param name="srcFormat"> 원본 포멧 </param>
 		/// <param name="desPath"> 변환 파일 </param>
 		/// <param name="desFormat"> 변환 포멧 </param>
-		static void ConvertFile(string srcPath, string scrFormat, string desPath, string desFormat)
+		static void ConvertFile(string srcPath, string srcFormat, string desPath, string desFormat)
 		{
 			OWPMLConverterCli cli = new OWPMLConverterCli();
 			string processName = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
 			// Called before each conversion with this process's name; the library's handling of it
 			// is not shown.
 			cli.ConfirmProcessPriorityCli(processName);
-			int result = cli.FileConverterCil(srcPath, scrFormat, desPath, desFormat);
-			string failResult = "";
+			int result = cli.FileConverterCli(srcPath, srcFormat, desPath, desFormat);
+			string successOrFail = "";
 			// Any non-zero library code counts as failure; its text comes from
-			// GetConvertReusltString.
+			// GetConvertResultString.
 			if (result != 0)
-				failResult = "실패";
+				successOrFail = "실패";
 			else
-				failResult = "성공";
+				successOrFail = "성공";
 
-			string convertResult = ConverterValue.GetConvertReusltString(result);
-			ConvertLog.Log_Info(desPath + "\t" + convertResult + "\t" + failResult + "\r\n");
+			string convertResult = ConverterValue.GetConvertResultString(result);
+			ConvertLog.Log_Info(desPath + "\t" + convertResult + "\t" + successOrFail + "\r\n");
 		}
 
 		/// <summary>

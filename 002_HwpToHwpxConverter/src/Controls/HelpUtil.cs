@@ -35,7 +35,7 @@ namespace HwpToHwpxConverter.Controls
             DoHelp(PathManager.GetHelpUrl(appName), PathManager.GetHelpPathName(appName, resourceAppDir), null, appName, resourceAppDir);
         }
 
-        private static void DoHelp(string url, string pathName, string relativeHelp, string appName = null, string resourceAppdir = null)
+        private static void DoHelp(string url, string pathName, string relativeHelp, string appName = null, string resourceAppDir = null)
         {
             // Online help is tried first; the local help file is opened only when the browser
             // check, the connection check or the launch fails.
@@ -44,7 +44,7 @@ namespace HwpToHwpxConverter.Controls
                 return;
             }
 
-            DoHtmlHelp(pathName, relativeHelp, appName, resourceAppdir);
+            DoHtmlHelp(pathName, relativeHelp, appName, resourceAppDir);
         }
 
         private static bool DoWebHelp(string url)
@@ -143,10 +143,10 @@ namespace HwpToHwpxConverter.Controls
         /// </summary>
         public static EnableWebState CheckEnableWeb(string url, string messageKey, string titleKey, bool isDelayShow = false)
         {
-            return ConnetionCheck(url,  messageKey, titleKey);
+            return ConnectionCheck(url,  messageKey, titleKey);
         }
 
-        private static EnableWebState ConnetionCheck(string url, string message, string title)
+        private static EnableWebState ConnectionCheck(string url, string message, string title)
         {
             int freq = 1;
 

@@ -10,7 +10,7 @@ namespace HwpToHwpxConverter.Util
 		/// </summary>
 		/// <param name="result"> 변환 결과 </param>
 		/// <returns></returns>
-		public static string GetConvertReusltString(int result)
+		public static string GetConvertResultString(int result)
 		{
 			// Codes not listed, such as 2, 28 to 30 or negative values, yield an empty string, so
 			// the log's reason column is left blank.
