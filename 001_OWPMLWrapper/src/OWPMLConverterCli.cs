@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace OWPMLWrapper
 {
@@ -25,14 +24,14 @@ namespace OWPMLWrapper
             {
                 // If construction throws, the raw allocation is freed before rethrowing, and the
                 // field is never assigned.
-                ConverterNative.Delete((void*)owpmlConverterLib, 1u);
+                ConverterNative.Delete(owpmlConverterLib, 1u);
                 throw;
             }
             this.owpmlConverterLib = constructed;
             this.hRequestWnd = null;
             this.confirmed = false;
         }
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {
@@ -49,10 +48,9 @@ namespace OWPMLWrapper
             OwpmlConverterLib* ptr = this.owpmlConverterLib;
             if (ptr != null)
             {
-                OwpmlConverterLib* ptr2 = ptr;
                 // Destroy before Delete: the object is torn down while its memory is still valid.
-                ConverterNative.DestroyConverterLib(ptr2);
-                ConverterNative.Delete((void*)ptr2, 1u);
+                ConverterNative.DestroyConverterLib(ptr);
+                ConverterNative.Delete(ptr, 1u);
                 // Clearing the pointer makes a repeated Dispose a no-op.
                 this.owpmlConverterLib = null;
             }
@@ -68,7 +66,6 @@ namespace OWPMLWrapper
             hRequestWnd = (HWND__*)handle.ToPointer();
         }
 
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         public bool ConfirmProcessPriorityCli(string processName)
         {
             // Exact, case-sensitive match. Any other name returns false and leaves confirmed
