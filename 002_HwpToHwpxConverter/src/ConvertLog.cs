@@ -70,7 +70,7 @@ namespace HwpToHwpxConverter
 			catch (Exception)
 			{
 				// Logging failures are swallowed and reported only through the return value, which
-				// the callers shown ignore.
+				// the callers ignore.
 				return false;
 			}
 			return true;

@@ -99,7 +99,7 @@ namespace HwpToHwpxConverter
 								fileName += ".hwpx";
 								// Output goes next to the source with the same name and .hwpx
 								// extension, e.g. C:\a\doc.hwp becomes C:\a\doc.hwpx.
-								string downPath = Path.Combine(Path.GetDirectoryName(item) + "\\" + fileName);
+								string downPath = Path.Combine(Path.GetDirectoryName(item), fileName);
 
 								ConvertLog.Log_Info(item + "\t");
 								ConvertFile(item, "HWP", downPath, "HWPX");
@@ -305,18 +305,17 @@ namespace HwpToHwpxConverter
 		static void ConvertFile(string srcPath, string srcFormat, string desPath, string desFormat)
 		{
 			OWPMLConverterCli cli = new OWPMLConverterCli();
-			string processName = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
-			// Called before each conversion with this process's name; the library's handling of it
-			// is not shown.
+			string processName = Process.GetCurrentProcess().ProcessName;
+			// Called before each conversion with this process's name.
 			cli.ConfirmProcessPriorityCli(processName);
 			int result = cli.FileConverterCli(srcPath, srcFormat, desPath, desFormat);
 			string successOrFail = "";
 			// Any non-zero library code counts as failure; its text comes from
 			// GetConvertResultString.
 			if (result != 0)
-				successOrFail = "실패";
+				successOrFail = Constants.ResultFail;
 			else
-				successOrFail = "성공";
+				successOrFail = Constants.ResultSuccess;
 
 			string convertResult = ConverterValue.GetConvertResultString(result);
 			ConvertLog.Log_Info(desPath + "\t" + convertResult + "\t" + successOrFail + "\r\n");
@@ -335,7 +334,7 @@ namespace HwpToHwpxConverter
 
 			// Checked on entry so recursion into further subfolders stops once 30 paths are
 			// collected.
-			if (temp.Count == 30)
+			if (temp.Count == Constants.MaxConvertCount)
 			{
 				return temp;
 			}
@@ -349,7 +348,7 @@ namespace HwpToHwpxConverter
 			}
 			foreach (FileInfo f in dir.GetFiles())
 			{
-				if (temp.Count == 30)
+				if (temp.Count == Constants.MaxConvertCount)
 				{
 					break;
 				}

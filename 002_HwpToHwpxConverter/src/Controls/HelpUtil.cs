@@ -63,7 +63,7 @@ namespace HwpToHwpxConverter.Controls
 
             IntPtr result = NativeMethods.ShellExecute(new IntPtr(0), "open", url, null, null, NativeMethods.ShowCommands.SW_SHOW);
             // ShellExecute returns a value greater than 32 on success and 32 or less on error.
-            return (result.ToInt32() > 32) ? true : false; //반환값 메뉴얼 참조. 
+            return result.ToInt32() > 32; //반환값 메뉴얼 참조. 
         }
 
         private static bool DoHtmlHelp(string pathName, string relativeHelp, string appName = null, string resourceAppDir = null)
@@ -113,7 +113,7 @@ namespace HwpToHwpxConverter.Controls
 
             // The length from the first call is used as the buffer capacity; the second call must
             // return 0 (S_OK).
-            StringBuilder executablePath = new StringBuilder((int)(sizeOfExecutablePath));
+            StringBuilder executablePath = new StringBuilder((int)sizeOfExecutablePath);
             if (NativeMethods.AssocQueryString(
                 NativeMethods.ASSOCF.ASSOCF_NONE,
                 NativeMethods.ASSOCSTR.ASSOCSTR_EXECUTABLE,
