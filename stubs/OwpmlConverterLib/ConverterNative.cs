@@ -25,7 +25,6 @@ namespace OWPMLWrapper
     /// </summary>
     public struct OwpmlConverterLib
     {
-        public int unused;
     }
 
     /// <summary>
