@@ -325,18 +325,18 @@ namespace HwpToHwpxConverter
 		/// dir에서 문서 파일만 30개만 찾음 
 		/// </summary>
 		/// <param name="sDir">지정 경로</param>
-		/// <param name="temp"></param>
+		/// <param name="pathList"></param>
 		/// <returns></returns>
-		private static List<string> DirSearch(string sDir, List<string> temp = null)
+		private static List<string> DirSearch(string sDir, List<string> pathList = null)
 		{
-			if (temp == null)
-				temp = new List<string>();
+			if (pathList == null)
+				pathList = new List<string>();
 
 			// Checked on entry so recursion into further subfolders stops once 30 paths are
 			// collected.
-			if (temp.Count == Constants.MaxConvertCount)
+			if (pathList.Count == Constants.MaxConvertCount)
 			{
-				return temp;
+				return pathList;
 			}
 			DirectoryInfo dir = new DirectoryInfo(sDir);
 
@@ -344,21 +344,21 @@ namespace HwpToHwpxConverter
 			// slots first.
 			foreach (string d in Directory.GetDirectories(sDir))
 			{
-				DirSearch(d, temp);
+				DirSearch(d, pathList);
 			}
 			foreach (FileInfo f in dir.GetFiles())
 			{
-				if (temp.Count == Constants.MaxConvertCount)
+				if (pathList.Count == Constants.MaxConvertCount)
 				{
 					break;
 				}
 
 				if (String.Equals(Path.GetExtension(f.FullName), ".hwp", StringComparison.CurrentCultureIgnoreCase))
 				{
-					temp.Add(f.FullName);
+					pathList.Add(f.FullName);
 				}
 			}
-			return temp;
+			return pathList;
 		}
 
 		/// <summary>
